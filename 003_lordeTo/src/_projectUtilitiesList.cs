@@ -63,9 +63,9 @@ namespace lordeTo
     public class ClsDesiralizationDataForCompany
     {
         #region Properties
-        List<ClsCombiGSTINCompID> _response;
+        List<ClsFilingBusinessResponse> _response;
 
-        public List<ClsCombiGSTINCompID> response
+        public List<ClsFilingBusinessResponse> response
         {
             get { return _response; }
             set { _response = value; }

@@ -191,7 +191,7 @@ namespace lordeTo.Controllers
                         }
                         if (resresult.errors != null)
                         {
-                            for (int i = 0; i < resresult.errors.Length; i++)
+                            for (int i = 0; i < resresult.errors.Count; i++)
                             {
                                 string defaultMessage = resresult.errors[i].defaultMessage == null ? "" : resresult.errors[i].defaultMessage.ToString();
                                 string objectName = resresult.errors[i].objectName == null ? "" : resresult.errors[i].objectName.ToString();
@@ -347,7 +347,7 @@ namespace lordeTo.Controllers
                         }
                         if (resresult.errors != null)
                         {
-                            for (int i = 0; i < resresult.errors.Length; i++)
+                            for (int i = 0; i < resresult.errors.Count; i++)
                             {
                                 string defaultMessage = resresult.errors[i]?.defaultMessage == null ? "" : resresult.errors[i]?.defaultMessage.ToString();
                                 string objectName = resresult.errors[i]?.objectName == null ? "" : resresult.errors[i]?.objectName.ToString();
@@ -490,7 +490,7 @@ namespace lordeTo.Controllers
                             }
                             if (resresult.errors != null)
                             {
-                                for (int i = 0; i < resresult.errors.Length; i++)
+                                for (int i = 0; i < resresult.errors.Count; i++)
                                 {
                                     string defaultMessage = resresult.errors[i].defaultMessage == null ? "" : resresult.errors[i].defaultMessage.ToString();
                                     string objectName = resresult.errors[i].objectName == null ? "" : resresult.errors[i].objectName.ToString();

@@ -87,7 +87,7 @@ namespace lordeTo.Controllers
                     // Runs before the API login and also sets Session["PlantCode"] from the first
                     // match.
                     int USERCOUNT = CheckUserInDb(obj.LoginId);
-                    bool LoginChecker = ObjApiClient.Login(URL, obj.LoginId, obj.Password.Trim(), ref Response);
+                    bool LoginChecker = ObjApiClient.Login(URL, obj.LoginId, obj.Password.Trim(), out Response);
                     if (LoginChecker)
                     {
                         LogMessages.LogMessage("Login response received", "Index", AppLogfilepath);
@@ -108,7 +108,7 @@ namespace lordeTo.Controllers
                         Session["username"] = ObjDesiralizationData.response.username;
                         Session["companyId"] = ObjDesiralizationData.response.rootCompanyid;
                         Session["URL"] = URL;
-                        bool GetCompanyWithGSTIN = ObjApiClient.GetAllGSTIN(Session["URL"].ToString(), Session["token"].ToString(), Session["companyId"].ToString(), ref CompanyResponse);
+                        bool GetCompanyWithGSTIN = ObjApiClient.GetAllGSTIN(Session["URL"].ToString(), Session["token"].ToString(), Session["companyId"].ToString(), out CompanyResponse);
                         DataTable dtCompIDsWithPOB = GetCompanyPob(GetCompanyWithGSTIN, Session["URL"].ToString(), CompanyResponse);
                         Session["dtCompIDsWithPOB"] = dtCompIDsWithPOB;
                         new Models.ClsLoginModel().UpdateUserLoginDetails(Session["token"].ToString(), useresEmail, Session["companyId"].ToString());
