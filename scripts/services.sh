@@ -3,6 +3,7 @@
 RUN="$(pwd)/.run"
 PG_BIN=$(ls -d /usr/lib/postgresql/*/bin | tail -1)
 PG_PORT=55432
+API_PORT=58080
 mkdir -p "$RUN"
 
 build() {
@@ -35,12 +36,28 @@ stop_pg() {
   as_pg "$PG_BIN/pg_ctl -D $RUN/pg/data -m fast stop" >/dev/null 2>&1
 }
 
+# The e-way bill API stand-in (stubs/EwayBillApi), with the users of its data.json.
+start_api() {
+  stop_pid api
+  nohup mono stubs/EwayBillApi/bin/Debug/net48/EwayBillApi.exe $API_PORT > "$RUN/api.log" 2>&1 &
+  echo $! > "$RUN/api.pid"
+  for i in $(seq 50); do curl -s -o /dev/null "http://127.0.0.1:$API_PORT/" && return 0; sleep 0.2; done
+  echo "API stand-in did not start"; cat "$RUN/api.log"; return 1
+}
+
+stop_pid() {
+  [ -f "$RUN/$1.pid" ] && kill "$(cat "$RUN/$1.pid")" 2>/dev/null
+  rm -f "$RUN/$1.pid"
+}
+
 # $1 = test: a fresh test database
 start_services() {
   start_pg || { echo "PostgreSQL did not start"; cat "$RUN/pg/log"; return 1; }
-  if [ "${1:-}" = test ]; then load_db lordeto_test fresh; else load_db lordeto; fi
+  if [ "${1:-}" = test ]; then load_db lordeto_test fresh; else load_db lordeto; fi || return 1
+  start_api
 }
 
 stop_services() {
+  stop_pid api
   stop_pg
 }
