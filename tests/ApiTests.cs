@@ -13,7 +13,7 @@ namespace lordeTo.Tests
     /// <summary>Each ApiClient call against the running API stand-in, read into its caller's model.</summary>
     public class ApiTests
     {
-        internal const string Url = "http://127.0.0.1:58080";
+        internal const string Url = "http://127.0.0.1:58090";
         internal const string Gstin = "29AAACB1234C1Z5";
         readonly ApiClient api = new ApiClient();
 

@@ -382,7 +382,7 @@ namespace lordeTo.Controllers
 
                         else
                         {
-                            DataTable _dt = (DataTable)TempData["dtCompIDsWithPOB"];
+                            DataTable _dt = (DataTable)Session["dtCompIDsWithPOB"];
                             DataRow[] foundRows;
                             foundRows = _dt.Select("GSTIN = '" + dr["USERGSTIN"].ToString() + "'");
                             foreach (DataRow dr1 in foundRows)
@@ -569,7 +569,7 @@ namespace lordeTo.Controllers
                                     }
                                 }
 
-                                DataTable _dt = (DataTable)TempData["dtCompIDsWithPOB"];
+                                DataTable _dt = (DataTable)Session["dtCompIDsWithPOB"];
                                 DataRow[] foundRows;
                                 foundRows = _dt.Select("GSTIN = '" + dr["USERGSTIN"].ToString() + "'");
                                 foreach (DataRow dr1 in foundRows)

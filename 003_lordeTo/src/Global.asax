@@ -1,0 +1,1 @@
+<%@ Application Inherits="lordeTo.MvcApplication" Language="C#" %>
