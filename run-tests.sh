@@ -3,7 +3,8 @@
 # tests under Mono, stops what it started and prints "N passed, N failed".
 set -u
 cd "$(dirname "$0")"
-MODE=test . scripts/services.sh
+MODE=test
+. scripts/services.sh
 build || exit 1
 trap stop_services EXIT
 start_services || exit 1

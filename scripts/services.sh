@@ -2,7 +2,7 @@
 # 127.0.0.1, keeping their files under .run/ (ignored by git). Set MODE=test before sourcing to
 # get the tests' own set (other ports, database lordeto_test made anew, folders /tmp/lordeto-tests).
 if [ "${MODE:-}" = test ]; then
-  RUN="$(pwd)/.run/test"; PG_PORT=55433; API_PORT=58090; WEB_PORT=58091; FCGI_PORT=59001; DB=lordeto_test; DIRS=/tmp/lordeto-tests
+  MODE=test; RUN="$(pwd)/.run/test"; PG_PORT=55433; API_PORT=58090; WEB_PORT=58091; FCGI_PORT=59001; DB=lordeto_test; DIRS=/tmp/lordeto-tests
 else
   RUN="$(pwd)/.run/app"; PG_PORT=55432; API_PORT=58080; WEB_PORT=8080; FCGI_PORT=59000; DB=lordeto; DIRS=/tmp/lordeto
 fi
