@@ -11,7 +11,7 @@ namespace lordeTo.Tests
 
         static object Scalar(string query) { return new ClsSqlQueries().FunPubStaReturnExecuteScalar(query); }
 
-        static string Run(Browser browser, DateTime from, DateTime to, string steps, string docs, string invoiceType)
+        internal static string Run(Browser browser, DateTime from, DateTime to, string steps, string docs, string invoiceType)
         {
             return browser.Post("/Home/GenrateEBill", "FromDate", Day(from), "Todate", Day(to), "SelectDocNumbes", docs,
                 "IsExtractOrGenrtn", steps, "InvoiceTypeId", invoiceType);
