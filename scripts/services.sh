@@ -17,14 +17,21 @@ build() {
 
 as_pg() { su postgres -s /bin/sh -c "$*"; }
 
-# PostgreSQL in $RUN/pg, owned by the postgres user (it refuses to run as root).
+# PostgreSQL in $RUN/pg, owned by the postgres user (it refuses to run as root); in /tmp when
+# the postgres user cannot reach the checkout.
+pg_home() {
+  PGD="$RUN/pg"
+  mkdir -p "$PGD" && chown postgres "$PGD" && chmod 755 "$RUN" "$RUN/.."
+  as_pg "test -w $PGD" || { PGD="/tmp/lordeto-pg-${MODE:-app}"; mkdir -p "$PGD"; chown postgres "$PGD"; }
+}
+
 start_pg() {
-  if [ ! -d "$RUN/pg/data" ]; then
-    mkdir -p "$RUN/pg" && chown postgres "$RUN/pg" && chmod 755 "$RUN" "$RUN/.."
-    as_pg "$PG_BIN/initdb -D $RUN/pg/data -A trust -U lordeto" >/dev/null || return 1
+  pg_home
+  if [ ! -d "$PGD/data" ]; then
+    as_pg "$PG_BIN/initdb -D $PGD/data -A trust -U lordeto" >/dev/null || return 1
   fi
-  as_pg "$PG_BIN/pg_ctl -D $RUN/pg/data status" >/dev/null 2>&1 && return 0
-  as_pg "$PG_BIN/pg_ctl -D $RUN/pg/data -w -o '-p $PG_PORT -k $RUN/pg -c listen_addresses=127.0.0.1' -l $RUN/pg/log start" >/dev/null
+  as_pg "$PG_BIN/pg_ctl -D $PGD/data status" >/dev/null 2>&1 && return 0
+  as_pg "$PG_BIN/pg_ctl -D $PGD/data -w -o '-p $PG_PORT -k $PGD -c listen_addresses=127.0.0.1' -l $PGD/log start" >/dev/null
 }
 
 # Creates the database with the schema, functions and reference data (the tests' one anew).
@@ -99,7 +106,7 @@ stop_web() {
 }
 
 start_services() {
-  start_pg || { echo "PostgreSQL did not start"; cat "$RUN/pg/log"; return 1; }
+  start_pg || { echo "PostgreSQL did not start"; cat "$PGD/log"; return 1; }
   load_db || return 1
   start_api && start_web
 }
@@ -107,5 +114,6 @@ start_services() {
 stop_services() {
   stop_web
   stop_pid api
-  as_pg "$PG_BIN/pg_ctl -D $RUN/pg/data -m fast stop" >/dev/null 2>&1
+  pg_home
+  as_pg "$PG_BIN/pg_ctl -D $PGD/data -m fast stop" >/dev/null 2>&1
 }
