@@ -15,13 +15,12 @@ using NpgsqlTypes;
 
 namespace Oracle.DataAccess.Client
 {
-    public enum OracleDbType { Varchar2, Int32, Decimal, Date, RefCursor }
+    public enum OracleDbType { Varchar2, Int32, Date, RefCursor }
 
     public class OracleConnection : DbConnection
     {
         internal readonly NpgsqlConnection Inner;
 
-        public OracleConnection() : this("") { }
         public OracleConnection(string connectionString) { Inner = new NpgsqlConnection(connectionString); }
 
         public override string ConnectionString { get { return Inner.ConnectionString; } set { Inner.ConnectionString = value; } }
@@ -81,10 +80,6 @@ namespace Oracle.DataAccess.Client
                 case OracleDbType.Int32:
                     p.NpgsqlDbType = NpgsqlDbType.Integer;
                     if (!string.IsNullOrWhiteSpace(text)) p.Value = Convert.ToInt32(Value, CultureInfo.InvariantCulture);
-                    break;
-                case OracleDbType.Decimal:
-                    p.NpgsqlDbType = NpgsqlDbType.Numeric;
-                    if (!string.IsNullOrWhiteSpace(text)) p.Value = Convert.ToDecimal(Value, CultureInfo.InvariantCulture);
                     break;
                 case OracleDbType.Date:
                     p.NpgsqlDbType = NpgsqlDbType.Timestamp;
