@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using EwayBillApiClient;
 using iDealLogger;
 using lordeTo.Models;
@@ -19,6 +20,15 @@ namespace lordeTo.Tests
             Logger.WriteLogIntoFile("first entry", path);
             Logger.WriteLogIntoFile("second entry", path);
             Assert.Equal(new[] { "first entry", "second entry" }, File.ReadAllLines(path));
+
+            string current = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+            try { Logger.WriteLogIntoFile("bare entry", "bare.txt"); }
+            finally { Directory.SetCurrentDirectory(current); }
+            Assert.Equal(new[] { "bare entry" }, File.ReadAllLines(Path.Combine(dir, "bare.txt")));
+
+            System.Threading.Tasks.Parallel.For(0, 40, i => LogMessages.LogMessage("entry " + i, "PartsTests", Path.Combine(dir, "app.txt")));
+            Assert.Equal(40, File.ReadAllLines(Directory.GetFiles(dir, "app_*.txt").Single()).Count(l => l.StartsWith("Message: entry ")));
         }
 
         [Fact]

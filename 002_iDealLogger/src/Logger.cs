@@ -17,7 +17,7 @@ namespace iDealLogger
                 lock (locker)
                 {
                     string Dir = Path.GetDirectoryName(filePath);
-                    if (!Directory.Exists(Dir))
+                    if (Dir != "" && !Directory.Exists(Dir))
                     {
                         Directory.CreateDirectory(Dir);
                     }
@@ -54,6 +54,11 @@ namespace iDealLogger
 
     public class LogMessages
     {
+        /// <summary>
+        /// Shared by all WriteLog calls in this process, so concurrent appends run one at a time.
+        /// </summary>
+        static readonly object locker = new object();
+
         public static void LogMessage(string msg, string classMethodName, string FilePath)
         {
             // hh with tt gives a 12-hour clock, and MMM follows the current culture.
@@ -105,10 +110,13 @@ namespace iDealLogger
             filePath = filename + "_" + currDate + extension;
 
             // Open the file to write into it
-            using (StreamWriter writer = new StreamWriter(filePath, true))
+            lock (locker)
             {
-                writer.WriteLine(message);
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(filePath, true))
+                {
+                    writer.WriteLine(message);
+                    writer.Close();
+                }
             }
 
         }
