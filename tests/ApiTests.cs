@@ -106,6 +106,17 @@ namespace lordeTo.Tests
         }
 
         [Fact]
+        public void BulkRefreshSendsSlashedDatesWhateverTheCulture()
+        {
+            string token = SignIn(), reply;
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { api.GetbulkRefresh(Url, token, Gstin, "41", "2", out reply); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+            Assert.Equal("IN_PROGRESS", Read<ClsGetBulkStatusWriteRespnse>(reply).response.status);
+        }
+
+        [Fact]
         public void GeneratedBillIsLookedUpRefreshedInBulkAndGivesQrCode()
         {
             string token = SignIn(), reply;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.Serialization.Json;
 using System.IO;
 
@@ -22,10 +23,9 @@ namespace EwayBillApiClient
         {
             userGstin = UserGstin;
             companyId = CompanyId;
-            // From six days ago through today gives seven calendar days. In this format "/" is the
-            // current culture's date separator.
-            fromDate = DateTime.Now.AddDays(-6).ToString("dd/MM/yyyy");
-            toDate = DateTime.Now.ToString("dd/MM/yyyy");
+            // From six days ago through today gives seven calendar days, always written with "/".
+            fromDate = DateTime.Now.AddDays(-6).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+            toDate = DateTime.Now.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
             status= "ACTIVE";
             // Serialized as an explicit JSON null.
             rejectStatus = null;

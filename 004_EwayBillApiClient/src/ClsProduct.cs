@@ -101,8 +101,8 @@ namespace EwayBillApiClient
             }
 
 
-            // Query and mapping errors are logged, not thrown. The caller gets the products added
-            // before the failure, possibly none.
+            // Query and mapping errors are logged and thrown on, so no bill goes out with a partial
+            // product list.
             try
             {
                 DataTable dTableVehicleDetails = new DataTable();
@@ -161,6 +161,7 @@ namespace EwayBillApiClient
             {
                 string LogFileMessage = "lordeTo:ClsProduct:setClsProduct():Error in fetch Products";
                 iDealLogger.LogMessages.LogMessage(LogFileMessage, Ex, filePathInfo);
+                throw;
             }
             return listOfProduct;
         }
