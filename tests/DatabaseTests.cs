@@ -58,6 +58,10 @@ namespace lordeTo.Tests
             Dictionary<int, List<int>> second = sql.FunPubConditionalExecuteNonQuery("select 1 from roles where role_id = 60", queries);
             Assert.True(second.ContainsKey(-1));
             Assert.Null(second[-1]);
+            string backends = "select count(*) from pg_stat_activity where datname = current_database()";
+            long before = Convert.ToInt64(sql.FunPubStaReturnExecuteScalar(backends));
+            for (int i = 0; i < 3; i++) sql.FunPubConditionalExecuteNonQuery("select 1 from roles where role_id = 60", queries);
+            Assert.Equal(before, Convert.ToInt64(sql.FunPubStaReturnExecuteScalar(backends)));
             sql.FunPubStaReturnExecuteNonQuery("DELETE FROM roles WHERE role_id = 60");
         }
 

@@ -302,9 +302,15 @@ namespace CommonClass
             // here.
             if (Conn.State == 0 && Conn != null)
                 Conn.Open();
-            RowAffected = cmd.ExecuteScalar();
-            if (Conn.State == ConnectionState.Open)
-                Conn.Close();
+            try
+            {
+                RowAffected = cmd.ExecuteScalar();
+            }
+            finally
+            {
+                if (Conn.State == ConnectionState.Open)
+                    Conn.Close();
+            }
             return RowAffected;
         }
 
@@ -342,9 +348,15 @@ namespace CommonClass
 
             if (Conn.State == 0 && Conn != null)
                 Conn.Open();
-            RowAffected = cmd.ExecuteNonQuery();
-            if (Conn.State == ConnectionState.Open)
-                Conn.Close();
+            try
+            {
+                RowAffected = cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (Conn.State == ConnectionState.Open)
+                    Conn.Close();
+            }
             return RowAffected;
 
         }
@@ -402,8 +414,11 @@ namespace CommonClass
                 }
                 throw new Exception(ex.Message + ex.StackTrace);
             }
-            if (Conn.State == ConnectionState.Open)
-                Conn.Close();
+            finally
+            {
+                if (Conn.State == ConnectionState.Open)
+                    Conn.Close();
+            }
             return RowAffected;
         }
 
@@ -854,6 +869,8 @@ namespace CommonClass
                                                     "from all_tab_columns join tabs ON tabs.table_name = all_tab_columns.table_name"; break;
                 case DatabaseType.SQLServer: cmd.CommandText = "select t.name, c.Column_Name from sys.tables t " +
                     "INNER JOIN information_schema.columns c ON c.Table_Name = t.Name"; break;
+                case DatabaseType.DB2: cmd.CommandText = "select t.TABNAME, c.COLNAME from syscat.tables t INNER JOIN syscat.columns c " +
+                    "ON c.TABSCHEMA = t.TABSCHEMA AND c.TABNAME = t.TABNAME where t.TABSCHEMA = 'EWAYBILL_SCHEMA'"; break;
                 case DatabaseType.Access: break;
                 default: break;
             }
@@ -1018,6 +1035,7 @@ namespace CommonClass
             if (ds.Tables[0].Rows.Count > 0)
             {
                 ObjDICRetFlag.Add(-1, null);
+                Conn.Close();
                 return ObjDICRetFlag;
             }
             else
