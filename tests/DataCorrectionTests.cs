@@ -18,7 +18,7 @@ namespace lordeTo.Tests
 
             string form = browser.Get("/DataCorrection/Edit/FIX-1");
             Assert.Contains("value=\"KA01AB1234\"", form);
-            Assert.Contains("Records Updated Successfully!!", browser.Post("/DataCorrection/Edit", "docNo", "FIX-1",
+            Assert.Contains("Records Updated Successfully!!", browser.Post("/DataCorrection/Edit", "__RequestVerificationToken", Browser.Token(form), "docNo", "FIX-1",
                 "transporterName", "Fast Freight", "transporterId", "29AAACF1111A1Z1", "VEHICLE_TYPE_ID", "2", "vehicleNo", "MH12XY9876",
                 "transMode", "1", "transDocDate", day.ToString("yyyy-MM-dd"), "transDocNo", "LR-77"));
 

@@ -34,6 +34,7 @@ namespace lordeTo.Tests
 
             string name = System.Text.RegularExpressions.Regex.Match(
                 browser.Get("/ErrorHandling/DownloadErrorFile?DocNumbers=ERR-PIN,ERR-NOPIN"), "\"fileName\":\"([^\"]+)\"").Groups[1].Value;
+            browser.Get("/ErrorHandling/DownloadErrorFile?DocNumbers=ERR-NOPIN");
             string both = browser.Get("/ErrorHandling/Download?file=" + Uri.EscapeDataString(name));
             Assert.Contains("ERR-PIN", both);
             Assert.Contains("ERR-NOPIN", both);

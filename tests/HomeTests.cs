@@ -52,16 +52,20 @@ namespace lordeTo.Tests
             DatabaseTests.AddErpDocument("HOME-SEL-OK", day, 1, "560001", "411001");
             DatabaseTests.AddErpDocument("HOME-SEL-BAD", day, 1, "560001", "999999");
             DatabaseTests.AddErpDocument("HOME-SEL-NOPIN", day, 1, null, "411001");
+            DatabaseTests.AddErpDocument("HOME-SEL-NOPOB", day, 1, "560001", "411001");
+            new ClsSqlQueries().FunPubStaReturnExecuteNonQuery(new[] { "UPDATE erp_document SET usergstin = '33AAACB1234C1Z9' WHERE docno = 'HOME-SEL-NOPOB'" });
             Browser browser = Browser.SignedIn();
             Run(browser, day, day, "IsExtraction", "", "1");
             string reply = Run(browser, day, day, "", "HOME-SEL-OK,HOME-SEL-BAD,HOME-SEL-NOPIN", "Undefind");
             Assert.Contains("\"toetbill\":3,\"fillsucces\":1,\"fillerror\":2", reply);
             Assert.Matches("^[0-9]{12}$", Scalar("select nic_eway_bill_no from ewaybill where docno = 'HOME-SEL-OK' and status = 1").ToString());
+            Assert.Equal(846, Convert.ToInt32(Scalar("select transdistance from ewaybill where docno = 'HOME-SEL-OK'")));
             Assert.Contains("toPincode", Scalar("select response_msg from ewaybill where docno = 'HOME-SEL-BAD' and status = 2").ToString());
             Assert.Equal("FROMPINCODE OR TOPINCODE input as null or Empty", Scalar("select response_msg from ewaybill where docno = 'HOME-SEL-NOPIN' and status = 2"));
             Assert.Equal("KA01AB1234", Scalar("select vehicleno from ewaybill_vehicle where docno = 'HOME-SEL-OK'"));
 
             Assert.Contains("\"fillsucces\":0,\"fillerror\":1", Run(browser, day, day, "", "HOME-SEL-BAD", "Undefind"));
+            Assert.Contains("No POB Assign to User !!!", Run(browser, day, day, "", "HOME-SEL-NOPOB", "Undefind"));
         }
 
         [Fact]

@@ -15,16 +15,21 @@ namespace lordeTo.Tests
         {
             Browser browser = Browser.SignedIn();
             Assert.Contains("admin@lordeto.local", browser.Get("/User"));
-            Assert.Contains("Karnataka", browser.Get("/User/Create"));
+            string form = browser.Get("/User/Create");
+            Assert.Contains("Karnataka", form);
 
-            string[] fields = { "EmaiId", "clerk@lordeto.local", "State", "Karnataka", "City", "Bengaluru", "PlantCode", "P002", "RoleId", "2", "UserActive", "true" };
+            string[] fields = { "__RequestVerificationToken", Browser.Token(form), "EmaiId", "clerk@lordeto.local", "State", "Karnataka", "City", "Bengaluru", "PlantCode", "P002", "RoleId", "2", "UserActive", "true" };
             Assert.Contains("User Created Successfully!!", browser.Post("/User/Create", fields));
             Assert.Contains("User is already exist!!", browser.Post("/User/Create", fields));
+            fields[3] = "";
+            Assert.Contains("User could not be created!!", browser.Post("/User/Create", fields));
+            Assert.Equal(0L, Convert.ToInt64(Scalar("select count(*) from users where email_id = ''")));
             string id = Scalar("select user_id from users where email_id = 'clerk@lordeto.local' and plant_code = 'P002' and role_id = 2 and status = '1'").ToString();
             Assert.Contains("clerk@lordeto.local", browser.Get("/User"));
 
-            Assert.Contains("value=\"clerk@lordeto.local\"", browser.Get("/User/Edit/" + id));
-            Assert.Contains("User Updated Successfully!!", browser.Post("/User/Edit", "UserId", id, "EmaiId", "clerk@lordeto.local",
+            form = browser.Get("/User/Edit/" + id);
+            Assert.Contains("value=\"clerk@lordeto.local\"", form);
+            Assert.Contains("User Updated Successfully!!", browser.Post("/User/Edit", "__RequestVerificationToken", Browser.Token(form), "UserId", id, "EmaiId", "clerk@lordeto.local",
                 "PlantCode", "P004", "RoleId", "1", "UserActive", "false"));
             Assert.Equal("P004/1/0", Scalar("select plant_code || '/' || role_id || '/' || status from users where user_id = " + id));
 

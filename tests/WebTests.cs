@@ -32,6 +32,12 @@ namespace lordeTo.Tests
             return Read(client.PostAsync(path, new FormUrlEncodedContent(pairs)).Result);
         }
 
+        /// <summary>The anti-forgery token of the form on a page.</summary>
+        public static string Token(string page)
+        {
+            return Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+        }
+
         public static Browser SignedIn()
         {
             Browser browser = new Browser();
@@ -49,9 +55,7 @@ namespace lordeTo.Tests
             Browser browser = new Browser();
             browser.Get("/Login");
             Assert.Equal("/Register", browser.Location);
-            string form = browser.Get("/Register");
-            string token = Regex.Match(form, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
-            string reply = browser.Post("/Register", "__RequestVerificationToken", token, "PropPubStrRegisterVal", "bm90IGEga2V5");
+            string reply = browser.Post("/Register", "__RequestVerificationToken", Browser.Token(browser.Get("/Register")), "PropPubStrRegisterVal", "bm90IGEga2V5");
             Assert.Contains("Invalid Registration Key", reply);
         }
 
@@ -68,6 +72,23 @@ namespace lordeTo.Tests
             Assert.Contains("Bad Credentials!!", new Browser().Post("/Login", "LoginId", "admin@lordeto.local", "Password", "wrong"));
             Assert.Contains("User is not Exist in database!!", new Browser().Post("/Login", "LoginId", "auditor@lordeto.local", "Password", "Audit@123"));
             Assert.Contains("Invalid Login-Id or password", new Browser().Post("/Login", "LoginId", " ", "Password", ""));
+        }
+
+        [Fact]
+        public void RequestsWithoutSignInGetNoDataAndChangeNothing()
+        {
+            new ClsSqlQueries().FunPubStaReturnExecuteNonQuery(new[] { "INSERT INTO users (user_id, email_id, role_id, plant_code, status) VALUES (90, 'kept@lordeto.local', 2, 'P001', '1')" });
+            Browser browser = new Browser();
+            Assert.Equal("", browser.Get("/Home/GetData?FromDate=2020-01-01&ToDate=2030-01-01"));
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+            Assert.Equal("", browser.Get("/Home/ViewDocNumberDetails?DocNumber=HOME-LIST-1"));
+            Assert.Equal("", browser.Get("/ErrorHandling/ViewDetails?DocNumber=ERR-PIN"));
+            browser.Get("/User/RemoveUser?Email=kept%40lordeto.local");
+            Assert.Equal(90, Convert.ToInt32(new ClsSqlQueries().FunPubStaReturnExecuteScalar("select user_id from users where email_id = 'kept@lordeto.local'")));
+            browser.Get("/DataCorrection/Edit/FIX-1");
+            Assert.Equal("/", browser.Location);
+            browser.Get("/Home/IsExtractionOnly?FromDate=2020-01-01&Todate=2030-01-01&InvoiceTypeId=1");
+            Assert.Equal(HttpStatusCode.NotFound, browser.Status);
         }
 
         [Fact]

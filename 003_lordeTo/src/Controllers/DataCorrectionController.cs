@@ -71,6 +71,10 @@ namespace lordeTo.Controllers
         // GET: DataCorrection/Edit/5
         public ActionResult Edit(String id)
         {
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("Index", "Login");
+            }
             ViewBag.UserName = Session["username"].ToString();
 
             ClsEwayBill obj = new ClsEwayBill();
@@ -127,8 +131,13 @@ namespace lordeTo.Controllers
 
         // POST: DataCorrection/Edit/5
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Edit(ClsEwayBill obj)
         {
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("Index", "Login");
+            }
 
             ClsDataCollection objStateCollection = new ClsDataCollection();
             DataTable dt1 = new DataTable();

@@ -88,7 +88,8 @@ namespace lordeTo.Controllers
                 }
                 catch (Exception ex)
                 {
-                    iDealLogger.LogMessages.LogMessage("ErrorHandlingController Index() ", ex.InnerException, AppLogfilepath);
+                    iDealLogger.LogMessages.LogMessage("ErrorHandlingController Index() ", ex, AppLogfilepath);
+                    ViewBag.msg = "Unable to connect with DataBase!!!";
                 }
 
                 
@@ -96,6 +97,7 @@ namespace lordeTo.Controllers
             }
         }
 
+        [NonAction]
         public List<ClsEwayBill> ViewErorswithDate(DateTime FromDate, DateTime ToDate)
         {
             ClsDataCollection dataCollection = new ClsDataCollection();
@@ -121,7 +123,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                iDealLogger.LogMessages.LogMessage("ErrorHandlingController ViewErorswithDate() ", ex.InnerException, AppLogfilepath);
+                iDealLogger.LogMessages.LogMessage("ErrorHandlingController ViewErorswithDate() ", ex, AppLogfilepath);
             }
            
             iDealLogger.LogMessages.LogMessage("ErrorHandlingController ViewErorswithDate() ", Convert.ToString(dt.Rows.Count), AppLogfilepath);
@@ -130,7 +132,11 @@ namespace lordeTo.Controllers
 
         public ActionResult DownloadFile(string DocNumber)
         {
-            string fileName = ConfigurationSettings.AppSettings["ErrorFileLocation"] + "ErrorFile.xls";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("Index", "Login");
+            }
+            string fileName = ConfigurationSettings.AppSettings["ErrorFileLocation"] + "ErrorFile_" + Guid.NewGuid().ToString("N") + ".xls";
             string sresponsemsg = string.Empty;
             ClsDataCollection dataCollection = new ClsDataCollection();
             DataTable dt = new DataTable();
@@ -261,13 +267,17 @@ namespace lordeTo.Controllers
             {
                 iDealLogger.LogMessages.LogMessage("ErrorHandlingController DownloadFile() ", Convert.ToString(dt.Rows.Count), AppLogfilepath);
             }
-            var result = File(fileName, "application/octet-stream", DocNumber+"_"+Path.GetFileName(fileName));
+            var result = File(fileName, "application/octet-stream", DocNumber + "_ErrorFile.xls");
             
             return result;
         }
 
         public JsonResult ViewDetails(string DocNumber)
         {
+            if (Session["username"] == null)
+            {
+                return Json(null, JsonRequestBehavior.AllowGet);
+            }
             ClsDataCollection dataCollection = new ClsDataCollection();
             DataSet ds = new DataSet();
             try
@@ -276,7 +286,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                iDealLogger.LogMessages.LogMessage("ErrorHandlingController ViewDetails() ", Convert.ToString(ds.Tables[0].Rows.Count), AppLogfilepath);
+                iDealLogger.LogMessages.LogMessage("ErrorHandlingController ViewDetails() ", ex, AppLogfilepath);
             }
             
             string data2 = JsonConvert.SerializeObject(ds, Formatting.Indented);
@@ -286,6 +296,10 @@ namespace lordeTo.Controllers
 
         public JsonResult ViewFile(string DocNumber)
         {
+            if (Session["username"] == null)
+            {
+                return Json(null, JsonRequestBehavior.AllowGet);
+            }
             string fileName = ConfigurationSettings.AppSettings["ErrorFileLocation"] + "ErrorFile.xls";
             string sresponsemsg = string.Empty;
             ClsDataCollection dataCollection = new ClsDataCollection();
@@ -410,8 +424,12 @@ namespace lordeTo.Controllers
 
         public ActionResult DownloadErrorFile(string DocNumbers)
         {
+            if (Session["username"] == null)
+            {
+                return Json(null, JsonRequestBehavior.AllowGet);
+            }
             string ErrorFileLocation = ConfigurationSettings.AppSettings["ErrorFileLocation"] + "ErrorFile_" +
-                                        DateTime.Now.ToString("yyyyMMddHHmm") + ".xls";
+                                        DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".xls";
             iDealLogger.LogMessages.LogMessage("ErrorHandlingController DownloadErrorFile() Start Download", ErrorFileLocation + DocNumbers, AppLogfilepath);
             string sresponsemsg = string.Empty;
             ClsDataCollection dataCollection = new ClsDataCollection();
@@ -440,9 +458,11 @@ namespace lordeTo.Controllers
 
             DirectoryInfo di1 = new DirectoryInfo(path);
             iDealLogger.LogMessages.LogMessage("ErrorHandlingController DownloadErrorFile() Deleted file", path, AppLogfilepath);
+            // Only earlier days' files go, so a file another user still has to fetch stays.
             foreach (FileInfo file in di1.GetFiles())
             {
-                file.Delete();
+                if (file.LastWriteTime < DateTime.Today)
+                    file.Delete();
             }
 
 
@@ -506,7 +526,7 @@ namespace lordeTo.Controllers
                                 {
                                     string ewbErrorCode = resresult.response.ewbErrorList[i].ewbErrorCode == null ? "" : resresult.response.ewbErrorList[i].ewbErrorCode.ToString();
                                     string ewbErrorDesc = resresult.response.ewbErrorList[i].ewbErrorDesc == null ? "" : resresult.response.ewbErrorList[i].ewbErrorDesc.ToString();
-                                    dt.Rows.Add(i + 1, DocNumber, ewbErrorDesc, "", "");
+                                    dt.Rows.Add(i + 1, DocNumber, ewbErrorDesc, ewbErrorCode, "", "");
                                     streamserialize.Close();
                                 }
                             }
@@ -555,7 +575,7 @@ namespace lordeTo.Controllers
                 }
                 catch (Exception ex)
                 {
-                    iDealLogger.LogMessages.LogMessage("ErrorHandlingController DownloadErrorFile() Start Download", ex.InnerException, AppLogfilepath);
+                    iDealLogger.LogMessages.LogMessage("ErrorHandlingController DownloadErrorFile() Start Download", ex, AppLogfilepath);
                 }
 
             }
@@ -570,6 +590,10 @@ namespace lordeTo.Controllers
         [HttpGet]
         public ActionResult Download(string file)
         {
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("Index", "Login");
+            }
            
             string errorFolder = ConfigurationSettings.AppSettings["ErrorFileLocation"];
             var path = Path.Combine(errorFolder, file);

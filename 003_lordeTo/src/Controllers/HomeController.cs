@@ -46,7 +46,7 @@ namespace lordeTo.Controllers
 
                 catch (Exception ex)
                 {
-                    LogMessages.LogMessage("HomeController Index()" , ex.InnerException , AppLogfilepath);
+                    LogMessages.LogMessage("HomeController Index()" , ex , AppLogfilepath);
                 }
 
 
@@ -57,6 +57,10 @@ namespace lordeTo.Controllers
 
         public JsonResult GetData(DateTime FromDate, DateTime ToDate)
         {
+            if (Session["username"] == null)
+            {
+                return Json(null, JsonRequestBehavior.AllowGet);
+            }
 
             var _clsDataCollection = new ClsDataCollection();
             DataTable _dt = new DataTable();
@@ -67,7 +71,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("HomeController GetData()",ex.InnerException , AppLogfilepath);
+                LogMessages.LogMessage("HomeController GetData()",ex , AppLogfilepath);
             }
            
             string _Data = Newtonsoft.Json.JsonConvert.SerializeObject(_dt, Newtonsoft.Json.Formatting.Indented);
@@ -146,6 +150,7 @@ namespace lordeTo.Controllers
 
         }
         #region
+        [NonAction]
         public JsonResult IsGeneration(string SelectDocNumbes)
         {
             var _clsApiClient = new ApiClient();
@@ -189,6 +194,7 @@ namespace lordeTo.Controllers
                             DataRow[] foundRows;
                             if (_dt.Rows.Count > 0)
                             {
+                                p_COMGINNEW = null;
                                 foundRows = _dt.Select("GSTIN = '" + dr["USERGSTIN"].ToString() + "'");
                                 foreach (DataRow dr1 in foundRows)
                                 {
@@ -199,6 +205,7 @@ namespace lordeTo.Controllers
 
                                 if (p_COMGINNEW != null)
                                 {
+                                    distance = 0;
                                     _bSuccessFlag = _clsApiClient.CalculateTransDistance(_baseUri, _token, comGSTIN, dr["FROMPINCODE"].ToString(), dr["TOPINCODE"].ToString(), out distanceResponse);
                                     if (_bSuccessFlag)
                                     {
@@ -212,7 +219,7 @@ namespace lordeTo.Controllers
 
                                             if (deserializedUser.status.ToUpper() == "SUCCESS")
                                             {
-                                                distance = ((Convert.ToInt32(deserializedUser.response.distance)) / 1000);
+                                                distance = ((Convert.ToInt32(deserializedUser.response.distance)) / 1000.0);
                                                 distance = Math.Round(distance, 0);
                                             }
                                         }
@@ -343,6 +350,7 @@ namespace lordeTo.Controllers
             return Json(return_data, JsonRequestBehavior.AllowGet);
         }
 
+        [NonAction]
         public JsonResult IsGeneration(DateTime FromDate, DateTime Todate, string InvoiceTypeId)
         {
             var _clsApiClient = new ApiClient();
@@ -384,6 +392,7 @@ namespace lordeTo.Controllers
                         {
                             DataTable _dt = (DataTable)Session["dtCompIDsWithPOB"];
                             DataRow[] foundRows;
+                            p_COMGINNEW = null;
                             foundRows = _dt.Select("GSTIN = '" + dr["USERGSTIN"].ToString() + "'");
                             foreach (DataRow dr1 in foundRows)
                             {
@@ -391,6 +400,7 @@ namespace lordeTo.Controllers
                                 break;
 
                             }
+                            distance = 0;
                             _bSuccessFlag = _clsApiClient.CalculateTransDistance(_baseUri, _token, comGSTIN, dr["FROMPINCODE"].ToString(), dr["TOPINCODE"].ToString(), out distanceResponse);
                             if (_bSuccessFlag)
                             {
@@ -404,7 +414,7 @@ namespace lordeTo.Controllers
 
                                     if (deserializedUser.status.ToUpper() == "SUCCESS")
                                     {
-                                        distance = ((Convert.ToInt32(deserializedUser.response.distance)) / 1000);
+                                        distance = ((Convert.ToInt32(deserializedUser.response.distance)) / 1000.0);
                                         distance = Math.Round(distance, 0);
                                     }
                                 }
@@ -498,6 +508,7 @@ namespace lordeTo.Controllers
             return Json(return_data, JsonRequestBehavior.AllowGet);
         }
 
+        [NonAction]
         public JsonResult IsExtractedAndGeneration(DateTime FromDate, DateTime Todate, string InvoiceTypeId)
         {
             var _clsApiClient = new ApiClient();
@@ -553,8 +564,9 @@ namespace lordeTo.Controllers
 
                             else
                             {
+                                distance = 0;
                                 _bSuccessFlag = _clsApiClient.CalculateTransDistance(_baseUri, _token, comGSTIN, dr["FROMPINCODE"].ToString(), dr["TOPINCODE"].ToString(), out distanceResponse);
-                                if (_bSuccessFlag)
+                                if (_bSuccessFlag && !string.IsNullOrEmpty(distanceResponse))
                                 {
                                     ClsDistanceResponse deserializedUser = new ClsDistanceResponse();
                                     MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(distanceResponse));
@@ -564,13 +576,14 @@ namespace lordeTo.Controllers
 
                                     if (deserializedUser.status.ToUpper() == "SUCCESS")
                                     {
-                                        distance = ((Convert.ToInt32(deserializedUser.response.distance)) / 1000);
+                                        distance = ((Convert.ToInt32(deserializedUser.response.distance)) / 1000.0);
                                         distance = Math.Round(distance, 0);
                                     }
                                 }
 
                                 DataTable _dt = (DataTable)Session["dtCompIDsWithPOB"];
                                 DataRow[] foundRows;
+                                p_COMGINNEW = null;
                                 foundRows = _dt.Select("GSTIN = '" + dr["USERGSTIN"].ToString() + "'");
                                 foreach (DataRow dr1 in foundRows)
                                 {
@@ -661,6 +674,7 @@ namespace lordeTo.Controllers
             return Json(return_data, JsonRequestBehavior.AllowGet);
         }
 
+        [NonAction]
         public JsonResult IsExtractionOnly(DateTime FromDate, DateTime Todate, string InvoiceTypeId)
         {
             var _cls = new ClsDataCollection();
@@ -750,11 +764,18 @@ namespace lordeTo.Controllers
 
 
 
-                            MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(_strresponse));
-                            DataContractJsonSerializer ser = new DataContractJsonSerializer(response12.GetType());
-                            response12 = ser.ReadObject(ms) as ClsResponseWrite;
-                            _cls.UpdateStatusRefresh(response12, _strresponse);
-                            ms.Close();
+                            try
+                            {
+                                MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(_strresponse));
+                                DataContractJsonSerializer ser = new DataContractJsonSerializer(response12.GetType());
+                                response12 = ser.ReadObject(ms) as ClsResponseWrite;
+                                _cls.UpdateStatusRefresh(response12, _strresponse);
+                                ms.Close();
+                            }
+                            catch (Exception ex)
+                            {
+                                LogMessages.LogMessage("HomeController BulkRefreshGstin() Response", ex, AppLogfilepath);
+                            }
                         }
                     }
                     else
@@ -777,11 +798,18 @@ namespace lordeTo.Controllers
 
 
 
-                            MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(_strresponse));
-                            DataContractJsonSerializer ser = new DataContractJsonSerializer(response12.GetType());
-                            response12 = ser.ReadObject(ms) as ClsResponseWrite;
-                            _cls.UpdateStatusRefresh(response12, _strresponse);
-                            ms.Close();
+                            try
+                            {
+                                MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(_strresponse));
+                                DataContractJsonSerializer ser = new DataContractJsonSerializer(response12.GetType());
+                                response12 = ser.ReadObject(ms) as ClsResponseWrite;
+                                _cls.UpdateStatusRefresh(response12, _strresponse);
+                                ms.Close();
+                            }
+                            catch (Exception ex)
+                            {
+                                LogMessages.LogMessage("HomeController BulkRefreshGstin() Response", ex, AppLogfilepath);
+                            }
                         }
                     }
                 }
@@ -796,6 +824,10 @@ namespace lordeTo.Controllers
         #endregion
         public JsonResult ViewDocNumberDetails(string DocNumber)
         {
+            if (Session["username"] == null)
+            {
+                return Json(null, JsonRequestBehavior.AllowGet);
+            }
             var _cls = new ClsDataCollection();
             DataSet _ds = new DataSet();
 
@@ -805,7 +837,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("HomeController ViewDocNumberDetails() Status", ex.InnerException, AppLogfilepath);
+                LogMessages.LogMessage("HomeController ViewDocNumberDetails() Status", ex, AppLogfilepath);
             }
 
             string _Data = Newtonsoft.Json.JsonConvert.SerializeObject(_ds, Newtonsoft.Json.Formatting.Indented);

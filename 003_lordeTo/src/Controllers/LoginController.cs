@@ -147,6 +147,7 @@ namespace lordeTo.Controllers
         /// returns a table with no columns. Errors are logged and swallowed, so rows built so far
         /// are returned.
         /// </summary>
+        [NonAction]
         public DataTable GetCompanyPob(bool GetCompanyWithGSTIN, string URL, string ResponseCompanyPob)
         {
 
@@ -225,6 +226,7 @@ namespace lordeTo.Controllers
         /// Returns how many local users match the id exactly as typed, untrimmed and
         /// case-sensitive. Zero means no access.
         /// </summary>
+        [NonAction]
         public int CheckUserInDb(string EmailId)
         {
             var AccessOrNot = (from d in new Models.ClsUser().GetUserList().AsEnumerable() where d.EmaiId == EmailId select d);

@@ -41,7 +41,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("UserController Index() ", ex.InnerException, AppLogfilepath);
+                LogMessages.LogMessage("UserController Index() ", ex, AppLogfilepath);
             }
             return View(Userlist);
 
@@ -74,7 +74,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("UserController Create() ", ex.InnerException, AppLogfilepath);
+                LogMessages.LogMessage("UserController Create() ", ex, AppLogfilepath);
             }
             return View(objUser);
         }
@@ -86,6 +86,10 @@ namespace lordeTo.Controllers
         /// <returns>Json to view</returns>
         public JsonResult RemoveUser(String Email)
         {
+            if (Session["username"] == null)
+            {
+                return Json(null, JsonRequestBehavior.AllowGet);
+            }
             ClsUser objUser = new ClsUser();
 
             int OutPut = 0;
@@ -96,7 +100,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("UserController RemoveUser() ", ex.InnerException, AppLogfilepath);
+                LogMessages.LogMessage("UserController RemoveUser() ", ex, AppLogfilepath);
             }
             if (OutPut == -1)
             {
@@ -177,7 +181,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("UserController Edit() ", ex.InnerException, AppLogfilepath);
+                LogMessages.LogMessage("UserController Edit() ", ex, AppLogfilepath);
             }
             return View(objUser);
         }
@@ -188,6 +192,7 @@ namespace lordeTo.Controllers
         /// <param name="ObjUser"></param>
         /// <returns>to view</returns>
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Edit(ClsUser ObjUser)
         {
             if (Session["username"] == null)
@@ -205,7 +210,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("UserController Edit() Post Method ", ex.InnerException, AppLogfilepath);
+                LogMessages.LogMessage("UserController Edit() Post Method ", ex, AppLogfilepath);
             }
             if (result == 1)
             {
@@ -225,7 +230,7 @@ namespace lordeTo.Controllers
                 objUser.UserActive = true;
                 ViewBag.msg = "User could not be updated!!";
             }
-            return View(objUser);
+            return View(ObjUser);
         }
 
         /// <summary>
@@ -234,6 +239,7 @@ namespace lordeTo.Controllers
         /// <param name="ObjUser"></param>
         /// <returns>User Details</returns>
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Create(ClsUser ObjUser)
         {
             if (Session["username"] == null)
@@ -244,7 +250,7 @@ namespace lordeTo.Controllers
             ViewBag.UserName = Session["username"].ToString();
             ClsUser ObjUserData;
             ObjUserData = new ClsUser();
-            DataTable Dt = new DataTable();
+            DataTable Dt = null;
             int result = 0;
 
             try
@@ -253,9 +259,9 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("UserController Create() Post Method ", ex.InnerException, AppLogfilepath);
+                LogMessages.LogMessage("UserController Create() Post Method ", ex, AppLogfilepath);
             }
-            if (Dt.Rows.Count > 0)
+            if (Dt != null && Dt.Rows.Count > 0)
             {
                 ViewBag.State = new SelectList(ObjUserData.GetState().AsDataView(), "State", "State");
                 ViewBag.City = new SelectList(ObjUserData.GetCityByDefault().AsDataView(), "CityId", "City");
@@ -266,7 +272,8 @@ namespace lordeTo.Controllers
             }
             else
             {
-                result = ObjUser.CreateUser(ObjUser.EmaiId, ObjUser.PlantCode, ObjUser.RoleId, ObjUser.UserActive == true ? "1" : "0");
+                if (Dt != null)
+                    result = ObjUser.CreateUser(ObjUser.EmaiId, ObjUser.PlantCode, ObjUser.RoleId, ObjUser.UserActive == true ? "1" : "0");
                 if (result == -1)
                 {
                     ViewBag.State = new SelectList(ObjUserData.GetState().AsDataView(), "State", "State");
@@ -275,6 +282,14 @@ namespace lordeTo.Controllers
                     ViewBag.Plants = new SelectList(ObjUserData.GetPlantByDefault().AsDataView(), "PlantCode", "PlantName");
                     ObjUserData.UserActive = true;
                     ViewBag.msg = "User Created Successfully!!";
+                }
+                else
+                {
+                    ViewBag.State = new SelectList(ObjUserData.GetState().AsDataView(), "State", "State");
+                    ViewBag.City = new SelectList(ObjUserData.GetCityByDefault().AsDataView(), "CityId", "City");
+                    ViewBag.Roles = new SelectList(ObjUserData.GetUserRoles().AsDataView(), "ROLE_ID", "ROLE");
+                    ViewBag.Plants = new SelectList(ObjUserData.GetPlantByDefault().AsDataView(), "PlantCode", "PlantName");
+                    ViewBag.msg = "User could not be created!!";
                 }
             }
 
@@ -297,7 +312,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("UserController GetCity() ", ex.InnerException, AppLogfilepath);
+                LogMessages.LogMessage("UserController GetCity() ", ex, AppLogfilepath);
             }
             JsonResult Json = this.Json(jsonResult, JsonRequestBehavior.AllowGet);
             return Json;
@@ -318,7 +333,7 @@ namespace lordeTo.Controllers
             }
             catch (Exception ex)
             {
-                LogMessages.LogMessage("UserController GetPlants() ", ex.InnerException, AppLogfilepath);
+                LogMessages.LogMessage("UserController GetPlants() ", ex, AppLogfilepath);
             }
             JsonResult Json = this.Json(new List<Object> {  objPlant.PropPubListPlants }, JsonRequestBehavior.AllowGet);
             return Json;

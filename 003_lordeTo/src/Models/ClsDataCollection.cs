@@ -268,6 +268,18 @@ namespace lordeTo.Models
                     objEWayBillNO.Direction = ParameterDirection.Input;
                     objEWayBillNO.Value = objSerialized.response.ewbNo;
                     objUpdateSeriesparams[15] = objEWayBillNO;
+
+                    try
+                    {
+                        SqlParameter objEWayBillDATE = new SqlParameter("EWayBill_DATE", SqlDbType.VarChar, 50);
+                        objEWayBillDATE.Direction = ParameterDirection.Input;
+                        objEWayBillDATE.Value = DateTime.ParseExact(objSerialized.response.ewbDate, "dd/MM/yyyy hh:mm:ss tt", CultureInfo.CurrentCulture).ToString("dd-MMM-yy");
+                        objUpdateSeriesparams[16] = objEWayBillDATE;
+                    }
+                    catch
+                    {
+                        LogMessages.LogMessage("ClsDataCollection UpdateStatus() response.EWayBill_DATE", objSerialized.response.ewbDate, AppLogfilepath);
+                    }
                 }
                 else if (Databasetype == "Oracle")
                 {
@@ -1455,8 +1467,6 @@ namespace lordeTo.Models
             string Databasetype = ConfigurationSettings.AppSettings["DatabaseType"];
             ClsSqlQueries objSqlQueries = new ClsSqlQueries();
             IDbDataParameter[] objUpdateSeriesparams = new IDbDataParameter[8];
-            // The connection opens before the parameters are built and outside the try.
-            IDbConnection con = objSqlQueries.FunPubOpenConnection();
             int sucess =0;
             if (Databasetype == "DB2")
             {
@@ -1595,6 +1605,9 @@ namespace lordeTo.Models
                 objUpdateSeriesparams[7] = objDOC_NO;
 
             }
+            // The connection opens after the parameters are built, so a date that does not parse
+            // leaves none open.
+            IDbConnection con = objSqlQueries.FunPubOpenConnection();
             try
             {
                  // sucess keeps its initial 0 when the call throws, so 0 is what the caller sees

@@ -112,7 +112,7 @@ namespace lordeTo.Models
                 param1.Value = token;
                 objpm[0] = param1;
 
-                SqlParameter param2 = new SqlParameter("emailId", SqlDbType.VarChar, 20);
+                SqlParameter param2 = new SqlParameter("emailId", SqlDbType.VarChar, 250);
                 param2.Direction = ParameterDirection.Input;
                 param2.Value = emailId;
                 objpm[1] = param2;
@@ -125,7 +125,7 @@ namespace lordeTo.Models
             else if (dbtypestr == "Oracle")
             {
 
-                OracleParameter param1 = new OracleParameter("token", OracleDbType.Varchar2, 20);
+                OracleParameter param1 = new OracleParameter("token", OracleDbType.Varchar2, 250);
                 param1.Direction = ParameterDirection.Input;
                 param1.Value = token;
                 objpm[1] = param1;
