@@ -40,7 +40,7 @@ load_db() {
   [ "${MODE:-}" = test ] && $psql -d postgres -c "DROP DATABASE IF EXISTS $DB" >/dev/null 2>&1
   $psql -d postgres -tAc "SELECT 1 FROM pg_database WHERE datname = '$DB'" | grep -q 1 && return 0
   $psql -d postgres -c "CREATE DATABASE $DB" >/dev/null || return 1
-  for f in 003_lordeTo/Database/*.sql; do $psql -d "$DB" -f "$f" || return 1; done
+  for f in lordeTo/Database/*.sql; do $psql -d "$DB" -f "$f" || return 1; done
 }
 
 stop_pid() {
@@ -61,15 +61,15 @@ start_api() {
   wait_http "http://127.0.0.1:$API_PORT/" || { echo "API stand-in did not start"; cat "$RUN/api.log"; return 1; }
 }
 
-# The web app under fastcgi-mono-server4 behind nginx. The web root is 003_lordeTo/src; the
+# The web app under fastcgi-mono-server4 behind nginx. The web root is lordeTo/src; the
 # tests' web root links to it with a Web.config of their own ports and folders.
 start_web() {
-  local root="$(pwd)/003_lordeTo/src"
+  local root="$(pwd)/lordeTo/src"
   if [ "${MODE:-}" = test ]; then
     root="$RUN/web"; mkdir -p "$root"
-    for f in bin Views Global.asax; do ln -sfn "$(pwd)/003_lordeTo/src/$f" "$root/$f"; done
+    for f in bin Views Global.asax; do ln -sfn "$(pwd)/lordeTo/src/$f" "$root/$f"; done
     sed -e "s/55432/$PG_PORT/; s/Database=lordeto\"/Database=$DB\"/; s/58080/$API_PORT/; s#/tmp/lordeto/#$DIRS/#g" \
-      003_lordeTo/src/Web.config > "$root/Web.config"
+      lordeTo/src/Web.config > "$root/Web.config"
   fi
   stop_web
   nohup fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1 &
