@@ -211,15 +211,15 @@ namespace lordeTo.Controllers
                                     {
                                         if (!string.IsNullOrEmpty(distanceResponse))
                                         {
-                                            ClsDistanceResponse deserializedUser = new ClsDistanceResponse();
+                                            ClsDistanceResponse deserializedResponse = new ClsDistanceResponse();
                                             MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(distanceResponse));
-                                            DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedUser.GetType());
-                                            deserializedUser = ser.ReadObject(ms) as ClsDistanceResponse;
+                                            DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedResponse.GetType());
+                                            deserializedResponse = ser.ReadObject(ms) as ClsDistanceResponse;
                                             ms.Close();
 
-                                            if (deserializedUser.status.ToUpper() == "SUCCESS")
+                                            if (deserializedResponse.status.ToUpper() == "SUCCESS")
                                             {
-                                                distance = ((Convert.ToInt32(deserializedUser.response.distance)) / 1000.0);
+                                                distance = ((Convert.ToInt32(deserializedResponse.response.distance)) / 1000.0);
                                                 distance = Math.Round(distance, 0);
                                             }
                                         }
@@ -241,23 +241,23 @@ namespace lordeTo.Controllers
 
                                             try
                                             {
-                                                ClsResponseWrite deserializedUser = new ClsResponseWrite();
+                                                ClsResponseWrite deserializedResponse = new ClsResponseWrite();
                                                 MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(response));
-                                                DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedUser.GetType());
-                                                deserializedUser = ser.ReadObject(ms) as ClsResponseWrite;
+                                                DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedResponse.GetType());
+                                                deserializedResponse = ser.ReadObject(ms) as ClsResponseWrite;
                                                 ms.Close();
 
 
-                                                switch (deserializedUser.status.ToUpper())
+                                                switch (deserializedResponse.status.ToUpper())
                                                 {
                                                     case "SUCCESS":
-                                                        _cls.UpdateStatus(deserializedUser, response);
+                                                        _cls.UpdateStatus(deserializedResponse, response);
                                                         suc++;
                                                         break;
                                                     case "FAILURE":
-                                                        if (deserializedUser.response != null)
+                                                        if (deserializedResponse.response != null)
                                                         {
-                                                            List<ewbError> errorList = deserializedUser.response.ewbErrorList.ToList();
+                                                            List<ewbError> errorList = deserializedResponse.response.ewbErrorList.ToList();
                                                             if (errorList[0].ewbErrorCode == "702")
                                                             {
                                                                 distance = Convert.ToDouble(errorList[1].ewbErrorDesc.Substring(67, 3));
@@ -265,13 +265,13 @@ namespace lordeTo.Controllers
                                                             }
                                                             else
                                                             {
-                                                                _cls.UpdateStatusFailure(deserializedUser, DocNo, response);
+                                                                _cls.UpdateStatusFailure(deserializedResponse, DocNo, response);
                                                                 err++;
                                                             }
                                                         }
                                                         else
                                                         {
-                                                            _cls.UpdateStatusFailure(deserializedUser, DocNo, response);
+                                                            _cls.UpdateStatusFailure(deserializedResponse, DocNo, response);
                                                             err++;
                                                         }
                                                         break;
@@ -281,19 +281,19 @@ namespace lordeTo.Controllers
                                             }
                                             catch
                                             {
-                                                ClsResponseWriteForDuplicate deserializedUser = new ClsResponseWriteForDuplicate();
+                                                ClsResponseWriteForDuplicate deserializedResponse = new ClsResponseWriteForDuplicate();
                                                 MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(response));
-                                                DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedUser.GetType());
-                                                deserializedUser = ser.ReadObject(ms) as ClsResponseWriteForDuplicate;
+                                                DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedResponse.GetType());
+                                                deserializedResponse = ser.ReadObject(ms) as ClsResponseWriteForDuplicate;
                                                 ms.Close();
 
                                                 ClsResponseWrite response1 = new ClsResponseWrite();
-                                                response1.message = deserializedUser.message;
-                                                response1.status = deserializedUser.status;
+                                                response1.message = deserializedResponse.message;
+                                                response1.status = deserializedResponse.status;
                                                 response1.response = null;
-                                                response1.fieldErrors = deserializedUser.fieldErrors;
-                                                response1.errorList = deserializedUser.errorList;
-                                                switch (deserializedUser.status.ToUpper())
+                                                response1.fieldErrors = deserializedResponse.fieldErrors;
+                                                response1.errorList = deserializedResponse.errorList;
+                                                switch (deserializedResponse.status.ToUpper())
                                                 {
                                                     case "SUCCESS":
                                                         _cls.UpdateStatus(response1, response);
@@ -406,15 +406,15 @@ namespace lordeTo.Controllers
                             {
                                 if (!string.IsNullOrEmpty(distanceResponse))
                                 {
-                                    ClsDistanceResponse deserializedUser = new ClsDistanceResponse();
+                                    ClsDistanceResponse deserializedResponse = new ClsDistanceResponse();
                                     MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(distanceResponse));
-                                    DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedUser.GetType());
-                                    deserializedUser = ser.ReadObject(ms) as ClsDistanceResponse;
+                                    DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedResponse.GetType());
+                                    deserializedResponse = ser.ReadObject(ms) as ClsDistanceResponse;
                                     ms.Close();
 
-                                    if (deserializedUser.status.ToUpper() == "SUCCESS")
+                                    if (deserializedResponse.status.ToUpper() == "SUCCESS")
                                     {
-                                        distance = ((Convert.ToInt32(deserializedUser.response.distance)) / 1000.0);
+                                        distance = ((Convert.ToInt32(deserializedResponse.response.distance)) / 1000.0);
                                         distance = Math.Round(distance, 0);
                                     }
                                 }
@@ -434,20 +434,20 @@ namespace lordeTo.Controllers
 
                                 try
                                 {
-                                    ClsResponseWrite deserializedUser = new ClsResponseWrite();
+                                    ClsResponseWrite deserializedResponse = new ClsResponseWrite();
                                     MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(response));
-                                    DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedUser.GetType());
-                                    deserializedUser = ser.ReadObject(ms) as ClsResponseWrite;
+                                    DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedResponse.GetType());
+                                    deserializedResponse = ser.ReadObject(ms) as ClsResponseWrite;
                                     ms.Close();
 
-                                    switch (deserializedUser.status.ToUpper())
+                                    switch (deserializedResponse.status.ToUpper())
                                     {
                                         case "SUCCESS":
-                                            _cls.UpdateStatus(deserializedUser, response);
+                                            _cls.UpdateStatus(deserializedResponse, response);
                                             suc++;
                                             break;
                                         case "FAILURE":
-                                            _cls.UpdateStatusFailure(deserializedUser, DocNo, response);
+                                            _cls.UpdateStatusFailure(deserializedResponse, DocNo, response);
                                             err++;
                                             break;
                                         default:
@@ -456,19 +456,19 @@ namespace lordeTo.Controllers
                                 }
                                 catch
                                 {
-                                    ClsResponseWriteForDuplicate deserializedUser = new ClsResponseWriteForDuplicate();
+                                    ClsResponseWriteForDuplicate deserializedResponse = new ClsResponseWriteForDuplicate();
                                     MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(response));
-                                    DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedUser.GetType());
-                                    deserializedUser = ser.ReadObject(ms) as ClsResponseWriteForDuplicate;
+                                    DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedResponse.GetType());
+                                    deserializedResponse = ser.ReadObject(ms) as ClsResponseWriteForDuplicate;
                                     ms.Close();
 
                                     ClsResponseWrite response1 = new ClsResponseWrite();
-                                    response1.message = deserializedUser.message;
-                                    response1.status = deserializedUser.status;
+                                    response1.message = deserializedResponse.message;
+                                    response1.status = deserializedResponse.status;
                                     response1.response = null;
-                                    response1.fieldErrors = deserializedUser.fieldErrors;
-                                    response1.errorList = deserializedUser.errorList;
-                                    switch (deserializedUser.status.ToUpper())
+                                    response1.fieldErrors = deserializedResponse.fieldErrors;
+                                    response1.errorList = deserializedResponse.errorList;
+                                    switch (deserializedResponse.status.ToUpper())
                                     {
                                         case "SUCCESS":
                                             _cls.UpdateStatus(response1, response);
@@ -568,15 +568,15 @@ namespace lordeTo.Controllers
                                 _bSuccessFlag = _clsApiClient.CalculateTransDistance(_baseUri, _token, comGSTIN, dr["FROMPINCODE"].ToString(), dr["TOPINCODE"].ToString(), out distanceResponse);
                                 if (_bSuccessFlag && !string.IsNullOrEmpty(distanceResponse))
                                 {
-                                    ClsDistanceResponse deserializedUser = new ClsDistanceResponse();
+                                    ClsDistanceResponse deserializedResponse = new ClsDistanceResponse();
                                     MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(distanceResponse));
-                                    DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedUser.GetType());
-                                    deserializedUser = ser.ReadObject(ms) as ClsDistanceResponse;
+                                    DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedResponse.GetType());
+                                    deserializedResponse = ser.ReadObject(ms) as ClsDistanceResponse;
                                     ms.Close();
 
-                                    if (deserializedUser.status.ToUpper() == "SUCCESS")
+                                    if (deserializedResponse.status.ToUpper() == "SUCCESS")
                                     {
-                                        distance = ((Convert.ToInt32(deserializedUser.response.distance)) / 1000.0);
+                                        distance = ((Convert.ToInt32(deserializedResponse.response.distance)) / 1000.0);
                                         distance = Math.Round(distance, 0);
                                     }
                                 }
@@ -599,20 +599,20 @@ namespace lordeTo.Controllers
 
                                     try
                                     {
-                                        ClsResponseWrite deserializedUser = new ClsResponseWrite();
+                                        ClsResponseWrite deserializedResponse = new ClsResponseWrite();
                                         MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(response));
-                                        DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedUser.GetType());
-                                        deserializedUser = ser.ReadObject(ms) as ClsResponseWrite;
+                                        DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedResponse.GetType());
+                                        deserializedResponse = ser.ReadObject(ms) as ClsResponseWrite;
                                         ms.Close();
 
-                                        switch (deserializedUser.status.ToUpper())
+                                        switch (deserializedResponse.status.ToUpper())
                                         {
                                             case "SUCCESS":
-                                                _cls.UpdateStatus(deserializedUser, response);
+                                                _cls.UpdateStatus(deserializedResponse, response);
                                                 suc++;
                                                 break;
                                             case "FAILURE":
-                                                _cls.UpdateStatusFailure(deserializedUser, DocNo, response);
+                                                _cls.UpdateStatusFailure(deserializedResponse, DocNo, response);
                                                 err++;
                                                 break;
                                             default:
@@ -621,19 +621,19 @@ namespace lordeTo.Controllers
                                     }
                                     catch
                                     {
-                                        ClsResponseWriteForDuplicate deserializedUser = new ClsResponseWriteForDuplicate();
+                                        ClsResponseWriteForDuplicate deserializedResponse = new ClsResponseWriteForDuplicate();
                                         MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(response));
-                                        DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedUser.GetType());
-                                        deserializedUser = ser.ReadObject(ms) as ClsResponseWriteForDuplicate;
+                                        DataContractJsonSerializer ser = new DataContractJsonSerializer(deserializedResponse.GetType());
+                                        deserializedResponse = ser.ReadObject(ms) as ClsResponseWriteForDuplicate;
                                         ms.Close();
 
                                         ClsResponseWrite response1 = new ClsResponseWrite();
-                                        response1.message = deserializedUser.message;
-                                        response1.status = deserializedUser.status;
+                                        response1.message = deserializedResponse.message;
+                                        response1.status = deserializedResponse.status;
                                         response1.response = null;
-                                        response1.fieldErrors = deserializedUser.fieldErrors;
-                                        response1.errorList = deserializedUser.errorList;
-                                        switch (deserializedUser.status.ToUpper())
+                                        response1.fieldErrors = deserializedResponse.fieldErrors;
+                                        response1.errorList = deserializedResponse.errorList;
+                                        switch (deserializedResponse.status.ToUpper())
                                         {
                                             case "SUCCESS":
                                                 _cls.UpdateStatus(response1, response);
@@ -747,10 +747,9 @@ namespace lordeTo.Controllers
                     if (System.Configuration.ConfigurationManager.AppSettings["DatabaseType"] == "Oracle")
                     {
                         List<ClsEwayBill> clslst = new ClsEwayBill().getClsEwayBillForRefresh();
-                        foreach (ClsEwayBill i in clslst)
+                        foreach (ClsEwayBill _objClsRecord in clslst)
                         {
-                            ClsEwayBill _objClsRecord = i;
-                            ClsResponseWrite response12 = new ClsResponseWrite();
+                            ClsResponseWrite refreshResponse = new ClsResponseWrite();
                             if (_objApiClient.GetEwayBillUpdateByEwayBillNo(_baseUri, _token, comGSTIN, _objClsRecord.EWayBillNo, _objClsRecord.userGstin, out _strresponse))
                             {
                                 LogMessages.LogMessage("HomeController BulkRefreshGstin() Status", "true", AppLogfilepath);
@@ -767,9 +766,9 @@ namespace lordeTo.Controllers
                             try
                             {
                                 MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(_strresponse));
-                                DataContractJsonSerializer ser = new DataContractJsonSerializer(response12.GetType());
-                                response12 = ser.ReadObject(ms) as ClsResponseWrite;
-                                _cls.UpdateStatusRefresh(response12, _strresponse);
+                                DataContractJsonSerializer ser = new DataContractJsonSerializer(refreshResponse.GetType());
+                                refreshResponse = ser.ReadObject(ms) as ClsResponseWrite;
+                                _cls.UpdateStatusRefresh(refreshResponse, _strresponse);
                                 ms.Close();
                             }
                             catch (Exception ex)
@@ -781,10 +780,9 @@ namespace lordeTo.Controllers
                     else
                     {
                         List<ClsEwayBill> clslst = new ClsEwayBill().getClsEwayBillForRefresh();
-                        foreach (ClsEwayBill i in clslst)
+                        foreach (ClsEwayBill _objClsRecord in clslst)
                         {
-                            ClsEwayBill _objClsRecord = i;
-                            ClsResponseWrite response12 = new ClsResponseWrite();
+                            ClsResponseWrite refreshResponse = new ClsResponseWrite();
                             if (_objApiClient.GetEwayBillUpdateByEwayBillNo(_baseUri, _token, comGSTIN, _objClsRecord.EWayBillNo, _objClsRecord.userGstin, out _strresponse))
                             {
                                 LogMessages.LogMessage("HomeController BulkRefreshGstin() Status", "true", AppLogfilepath);
@@ -801,9 +799,9 @@ namespace lordeTo.Controllers
                             try
                             {
                                 MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(_strresponse));
-                                DataContractJsonSerializer ser = new DataContractJsonSerializer(response12.GetType());
-                                response12 = ser.ReadObject(ms) as ClsResponseWrite;
-                                _cls.UpdateStatusRefresh(response12, _strresponse);
+                                DataContractJsonSerializer ser = new DataContractJsonSerializer(refreshResponse.GetType());
+                                refreshResponse = ser.ReadObject(ms) as ClsResponseWrite;
+                                _cls.UpdateStatusRefresh(refreshResponse, _strresponse);
                                 ms.Close();
                             }
                             catch (Exception ex)
