@@ -408,14 +408,14 @@ namespace lordeTo.Controllers
 
             foreach (DataRow dr in dt.Rows)
                 {
-                    ClsErrorhanding erbClass = new ClsErrorhanding();
-                    erbClass.ErrorId = dr["ErrorId"].ToString();
-                    erbClass.defaultMessage = dr["defaultMessage"].ToString();
-                    erbClass.objectName = dr["objectName"].ToString();
-                    erbClass.field = dr["field"].ToString();
-                    erbClass.rejectedValue = dr["rejectedValue"].ToString();
+                    ClsErrorhanding errorDetail = new ClsErrorhanding();
+                    errorDetail.ErrorId = dr["ErrorId"].ToString();
+                    errorDetail.defaultMessage = dr["defaultMessage"].ToString();
+                    errorDetail.objectName = dr["objectName"].ToString();
+                    errorDetail.field = dr["field"].ToString();
+                    errorDetail.rejectedValue = dr["rejectedValue"].ToString();
 
-                    listEwbError.Add(erbClass);
+                    listEwbError.Add(errorDetail);
                 }
             var list_errordata = new List<object>();
             list_errordata.Add(listEwbError);
@@ -456,10 +456,10 @@ namespace lordeTo.Controllers
 
             string path = ConfigurationSettings.AppSettings["ErrorFileLocation"].ToString();
 
-            DirectoryInfo di1 = new DirectoryInfo(path);
+            DirectoryInfo folder = new DirectoryInfo(path);
             iDealLogger.LogMessages.LogMessage("ErrorHandlingController DownloadErrorFile() Deleted file", path, AppLogfilepath);
             // Only earlier days' files go, so a file another user still has to fetch stays.
-            foreach (FileInfo file in di1.GetFiles())
+            foreach (FileInfo file in folder.GetFiles())
             {
                 if (file.LastWriteTime < DateTime.Today)
                     file.Delete();

@@ -162,11 +162,11 @@ namespace lordeTo.Controllers
                 if (GetCompanyWithGSTIN)
                 {
 
-                    MemoryStream memaddress = new MemoryStream(Encoding.UTF8.GetBytes(ResponseCompanyPob));
+                    MemoryStream memStream = new MemoryStream(Encoding.UTF8.GetBytes(ResponseCompanyPob));
                     DataContractJsonSerializer DeserializeCompany = new DataContractJsonSerializer(dcompany.GetType());
 
-                    dcompany = DeserializeCompany.ReadObject(memaddress) as ClsDesiralizationDataForCompany;
-                    memaddress.Close();
+                    dcompany = DeserializeCompany.ReadObject(memStream) as ClsDesiralizationDataForCompany;
+                    memStream.Close();
 
 
                     dtCompIDsWithPOB.Columns.Add("CompId");
@@ -184,11 +184,11 @@ namespace lordeTo.Controllers
                     {
                         apicomp.FindCompanyWithPobAcess(Session["token"].ToString(), Session["companyId"].ToString(), drr["CompId"].ToString(), URL, ref Response);
 
-                        memaddress = new MemoryStream(Encoding.UTF8.GetBytes(Response));
+                        memStream = new MemoryStream(Encoding.UTF8.GetBytes(Response));
                         DeserializeCompany = new DataContractJsonSerializer(finalcomp.GetType());
 
-                        finalcomp = DeserializeCompany.ReadObject(memaddress) as Models.ClsFinalCompanyIDListPOB;
-                        memaddress.Close();
+                        finalcomp = DeserializeCompany.ReadObject(memStream) as Models.ClsFinalCompanyIDListPOB;
+                        memStream.Close();
 
                         // This status check is case-sensitive, unlike the login check. When it
                         // fails, FinalID stays DBNull for that row.
